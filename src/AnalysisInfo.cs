@@ -15,7 +15,7 @@ using Zensaro.AnalysisApplication.Infrastructure;
 using Zensaro.WorkflowFramework;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Events;
-using Microsoft.Practices.Unity;
+using Unity;
 using Zensaro.Core.Common;
 
 #endregion NameSpaces
@@ -1111,7 +1111,7 @@ namespace Zensaro.AnalysisApplication.AnalysisSetupWorkflowInfo
             nvCollection.Add(DBWorkflowResource.DBNVColumnName, workflowScriptSource);
             workflowDataAccess.Initialize(nvCollection);
             Dictionary<string,JobProgress> allJobProgress  = null;
-            workflowDataAccess.GetJobProgress(ref allJobProgress );
+            workflowDataAccess.GetJobProgress(out allJobProgress );
             return allJobProgress;
         }
 

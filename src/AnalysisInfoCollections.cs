@@ -8,7 +8,7 @@ using System.Reflection;
 using System.Threading;
 using System.Windows;
 
-using Microsoft.Practices.Unity;
+using Unity;
 
 using Zensaro.AnalysisApplication.Infrastructure;
 using Zensaro.Core.Common;

@@ -1,0 +1,53 @@
+// Stand-in for Prism 4's DelegateCommand<T> (NuGet serves no Prism): only the members the module calls.
+using System;
+using System.Windows.Input;
+
+namespace Microsoft.Practices.Prism.Commands
+{
+    /// <summary>
+    /// A command that calls the given delegates, and raises CanExecuteChanged when asked to.
+    /// </summary>
+    public class DelegateCommand<T> : ICommand
+    {
+        #region Fields
+        private readonly Action<T> m_Execute;
+        private readonly Func<T, bool> m_CanExecute;
+        #endregion
+
+        #region Constructors
+        public DelegateCommand(Action<T> execute, Func<T, bool> canExecute)
+        {
+            m_Execute = execute;
+            m_CanExecute = canExecute;
+        }
+        #endregion
+
+        #region ICommand Members
+        public event EventHandler CanExecuteChanged;
+
+        public bool CanExecute(object parameter)
+        {
+            return m_CanExecute == null || m_CanExecute((T)parameter);
+        }
+
+        public void Execute(object parameter)
+        {
+            m_Execute((T)parameter);
+        }
+        #endregion
+
+        #region Methods
+        /// <summary>
+        /// Tells the bound controls to ask CanExecute again.
+        /// </summary>
+        public void RaiseCanExecuteChanged()
+        {
+            EventHandler handler = CanExecuteChanged;
+            if (handler != null)
+            {
+                handler(this, EventArgs.Empty);
+            }
+        }
+        #endregion
+    }
+}
