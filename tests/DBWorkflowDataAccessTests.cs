@@ -49,7 +49,7 @@ namespace Zensaro.AnalysisApplication.AnalysisSetupWorkflowInfo.Tests
         {
             using (var environment = new TestEnvironment())
             {
-                var dataAccess = (DBWorkflowDataAccess)Open(CreateWorkflow(environment));
+                IWorkflowDataAccess dataAccess = Open(CreateWorkflow(environment));
                 Dictionary<string, JobProgress> jobProgress;
                 List<string> sourcefiles;
                 var resultfiles = new List<string>();
