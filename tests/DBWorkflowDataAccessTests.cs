@@ -104,10 +104,23 @@ namespace Zensaro.AnalysisApplication.AnalysisSetupWorkflowInfo.Tests
             using (var environment = new TestEnvironment())
             {
                 string workflowFile = Path.Combine(environment.Folder, "missing.wf");
+                List<string> sourcefiles;
+
+                Assert.ThrowsAny<System.Exception>(() => Open(workflowFile).GetSourcefiles(out sourcefiles));
+                Assert.False(File.Exists(workflowFile));
+            }
+        }
+
+        [Fact]
+        public void GetJobProgress_LeavesNullWhenTheWorkflowFileIsGone()
+        {
+            using (var environment = new TestEnvironment())
+            {
                 Dictionary<string, JobProgress> jobProgress;
 
-                Assert.ThrowsAny<System.Exception>(() => Open(workflowFile).GetJobProgress(out jobProgress));
-                Assert.False(File.Exists(workflowFile));
+                Open(Path.Combine(environment.Folder, "missing.wf")).GetJobProgress(out jobProgress);
+
+                Assert.Null(jobProgress);
             }
         }
         #endregion

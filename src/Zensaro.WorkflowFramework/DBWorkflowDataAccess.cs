@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
+using System.IO;
 using System.Linq;
 using Microsoft.Data.Sqlite;
 
@@ -20,7 +21,7 @@ namespace Zensaro.WorkflowFramework
 
         #region IWorkflowDataAccess Members
         /// <summary>
-        /// A missing file is not created: the calls that follow fail.
+        /// A missing file is not created: the calls that follow fail, except GetJobProgress.
         /// </summary>
         public void Initialize(NameValueCollection parameters)
         {
@@ -31,8 +32,16 @@ namespace Zensaro.WorkflowFramework
             }.ToString();
         }
 
+        /// <summary>
+        /// Leaves the dictionary null when the workflow file is gone.
+        /// </summary>
         public void GetJobProgress(out Dictionary<string, JobProgress> jobProgress)
         {
+            if (!File.Exists(new SqliteConnectionStringBuilder(m_ConnectionString).DataSource))
+            {
+                jobProgress = null;
+                return;
+            }
             jobProgress = SQLiteHelper.Read(m_ConnectionString,
                 "SELECT JobID, JobOrder, NumSteps, StepsPerSourceFile, Rate FROM Job ORDER BY JobOrder",
                 reader => new KeyValuePair<string, JobProgress>(reader.GetString(0), new JobProgress
