@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
 
-// The analysis modules hand these in: they register their creation managers and input
-// parameters in DIContainer under their analysis type.
+// The analysis modules hand these in: they register their creation managers in DIContainer under
+// their analysis type, and put the input parameters in the ModuleInfo of the run they submit.
 namespace Zensaro.WorkflowFramework
 {
     /// <summary>
