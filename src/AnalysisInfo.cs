@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
 using System.Linq;
+using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows;
@@ -77,15 +78,20 @@ namespace Zensaro.AnalysisApplication.AnalysisSetupWorkflowInfo
         }
 
         /// <summary>
-        /// The proxy is created once per instance with this object as the callback target, so
-        /// service events are delivered to the handlers below. It re-subscribes only when the
-        /// channel is not open. One retry is made after a logged failure; a second failure goes to
-        /// the caller, which logs it and shows a warning.
+        /// The proxy is created with this object as the callback target, so service events are
+        /// delivered to the handlers below. A faulted proxy cannot be used again, so it is aborted
+        /// and replaced. It re-subscribes only when the channel is not open. One retry is made
+        /// after a logged failure; a second failure goes to the caller, which logs it and shows a
+        /// warning.
         /// </summary>
         private void SubscribeService()
         {
-            if (m_proxy == null)
+            if (m_proxy == null || m_proxy.State == System.ServiceModel.CommunicationState.Faulted)
             {
+                if (m_proxy != null)
+                {
+                    m_proxy.Abort();
+                }
                 var instancecontext = new System.ServiceModel.InstanceContext(this);
                 m_proxy = new WorkflowEventsSubscribeProxy(instancecontext);
             }
@@ -258,6 +264,7 @@ namespace Zensaro.AnalysisApplication.AnalysisSetupWorkflowInfo
             // IsDeleting makes CanRemoveWorkflowCommandFunction return false, which blocks a
             // second delete while this one is in flight.
             IsDeleting = true;
+            m_statusBeforeDelete = ProcessInfo.Status;
             ProcessInfo.Status = ExecutionStatus.Cancelling;
             ((DelegateCommand<object>)_PauseCommand).RaiseCanExecuteChanged();
             ((DelegateCommand<object>)_ResumeCommand).RaiseCanExecuteChanged();
@@ -271,7 +278,8 @@ namespace Zensaro.AnalysisApplication.AnalysisSetupWorkflowInfo
 
         /// <summary>
         /// When a cancel-parameter file exists, a cancel job runs and the entry is removed only
-        /// when that job reports CancelComplete. Otherwise the entry is removed at once.
+        /// when that job reports CancelComplete. Otherwise the entry is removed at once. A failure
+        /// gives the entry back its status from before the delete, so it can be removed again.
         /// </summary>
         private void DeleteWorkflow()
         {
@@ -302,6 +310,11 @@ namespace Zensaro.AnalysisApplication.AnalysisSetupWorkflowInfo
             catch(Exception ex){
                 string logMessage = string.Format(Utilities.IxmelorResource.LogFormat, System.Reflection.MethodBase.GetCurrentMethod().Name, ex.Message, ex.Source, ex.StackTrace);
                 m_Logger.Write(logMessage, Category.Exception, Severity.Error);
+                IsDeleting = false;
+                ProcessInfo.Status = m_statusBeforeDelete;
+                ((DelegateCommand<object>)_PauseCommand).RaiseCanExecuteChanged();
+                ((DelegateCommand<object>)_ResumeCommand).RaiseCanExecuteChanged();
+                ((DelegateCommand<object>)_RemoveWorkflowCommand).RaiseCanExecuteChanged();
                 Application.Current.Dispatcher.Invoke(new InvokeDelegate(ExecuteCallBack), string.Format(ConstResource.CancelWorkflowFailed, ex.Message));
             }
         }
@@ -439,13 +452,22 @@ namespace Zensaro.AnalysisApplication.AnalysisSetupWorkflowInfo
                 progressBar.Show();
 
                 bool status = false, isInprocessing = true;
+                Exception creationError = null;
 
                 // Creation runs on a worker thread while this thread polls every 100 ms, so the
                 // caller does not return until creation ends. The progress bar is shown for the
-                // whole wait.
+                // whole wait. An exception from the creation is thrown again here, after the
+                // progress bar is closed, so the catch below reports it.
                 new Thread(() =>
                 {
-                    status = m_workflowCreationManager.CreateWorkflow(inputParams, m_AnalysisWorkflowData as IAnalysisWorkflowData);
+                    try
+                    {
+                        status = m_workflowCreationManager.CreateWorkflow(inputParams, m_AnalysisWorkflowData as IAnalysisWorkflowData);
+                    }
+                    catch (Exception ex)
+                    {
+                        creationError = ex;
+                    }
                     isInprocessing = false;
 
                 })
@@ -459,6 +481,10 @@ namespace Zensaro.AnalysisApplication.AnalysisSetupWorkflowInfo
                 if (progressBar != null)
                 {
                     progressBar.Close();
+                }
+                if (creationError != null)
+                {
+                    ExceptionDispatchInfo.Capture(creationError).Throw();
                 }
                 if (!status)
                 {
@@ -703,7 +729,10 @@ namespace Zensaro.AnalysisApplication.AnalysisSetupWorkflowInfo
                     if (ProcessInfo.Status != ExecutionStatus.Completed)
                     {
                         if (m_firstJobComplete)
+                        {
                             ProcessInfo.WorkflowCurrentStep = ConstResource.WFFirstJobCompleted;
+                            m_firstJobComplete = false;
+                        }
                         else
                             ProcessInfo.WorkflowCurrentStep = ConstResource.WFJobCompleted;
                     }
@@ -719,7 +748,8 @@ namespace Zensaro.AnalysisApplication.AnalysisSetupWorkflowInfo
                 case ExecutionStatus.Waiting:
                     break;
             }
-            if (ProcessInfo.Status != ExecutionStatus.Completed)
+            // A completed job keeps the step text chosen above.
+            if (ProcessInfo.Status != ExecutionStatus.Completed && status != ExecutionStatus.Completed)
             {
                 ProcessInfo.WorkflowCurrentStep = jobStatus;
             }
@@ -1003,8 +1033,8 @@ namespace Zensaro.AnalysisApplication.AnalysisSetupWorkflowInfo
                                 break;
 
                             // Example: the previous job's summary is 5 and this job's Rate is 2,
-                            // so 7 is added to the current ProcessRate.
-                            ProcessInfo.ProcessRate += previousJobProgress.StepsSummary + ProcessInfo.JobProgress[jobID].Rate;
+                            // so the ProcessRate becomes 7.
+                            ProcessInfo.ProcessRate = previousJobProgress.StepsSummary + ProcessInfo.JobProgress[jobID].Rate;
                         }
                         else
                         {   //Job Order ==1
@@ -1080,11 +1110,15 @@ namespace Zensaro.AnalysisApplication.AnalysisSetupWorkflowInfo
         }
 
         /// <summary>
-        /// This callback makes no ID check. The step and the status line are written for whatever
-        /// job is passed in.
+        /// Same ID filter as the other callbacks, so only this workflow's entry shows the message.
         /// </summary>
         public void JobNeedsResources(string appID, string workflowID, string jobID, string jobStatus)
         {
+            if (ModuleInfo.ApplicationID != appID || ModuleInfo.WorkflowID != workflowID)
+            {
+                return;
+            }
+
             if (ProcessInfo.Status != ExecutionStatus.Completed)
                 ProcessInfo.WorkflowCurrentStep = jobStatus;
 
@@ -1182,6 +1216,7 @@ namespace Zensaro.AnalysisApplication.AnalysisSetupWorkflowInfo
         public string iconsuccess = ConstResource.WorkflowSuccessImage;
          private ILogger m_Logger;
          private bool IsDeleting;
+         private ExecutionStatus m_statusBeforeDelete;
          private Guid _moudleID;
          private Thread workflowtr;
          private bool m_firstJobComplete = true;

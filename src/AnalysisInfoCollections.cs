@@ -77,8 +77,8 @@ namespace Zensaro.AnalysisApplication.AnalysisSetupWorkflowInfo
             get
             {
                 // The loaded flag is static, so history is loaded only once per process, even when
-                // there are several instances. A failed load leaves the flag false and is tried
-                // again on the next read.
+                // there are several instances. A failed load leaves the flag false and the list
+                // empty, and is tried again on the next read.
                 if (!flagIsHistoryLoaded)
                 {
                     flagIsHistoryLoaded = GetWorkflowHistory();
@@ -124,6 +124,9 @@ namespace Zensaro.AnalysisApplication.AnalysisSetupWorkflowInfo
             string infoMessage = string.Format(IxmelorResource.LogFormat, MethodBase.GetCurrentMethod().Name,
                        ex.Message, ex.Source, ex.StackTrace);
             m_Logger.Write(infoMessage, Category.Debug, Severity.Error);
+                // The runs this failed load inserted are taken off, so the next try does not
+                // list them twice.
+                _observableAnalysisInfo.Clear();
                 IMessageBoxService _messageBoxService = _container.Resolve<IMessageBoxService>().New();
                 _messageBoxService.ShowWarning(string.Format(ConstResource.LoadHistoryFailed, ex.Message));
 
@@ -165,7 +168,7 @@ namespace Zensaro.AnalysisApplication.AnalysisSetupWorkflowInfo
             // list is created here if it is still null.
             if (errorMessageList.Count > 0)
             {
-                string wrongMessage = string.Format(string.Join("\n\t", errorMessageList));
+                string wrongMessage = string.Join("\n\t", errorMessageList);
 
                 if (transmission.ErrorMessageList == null)
                 {

@@ -66,8 +66,8 @@ namespace Zensaro.AnalysisApplication.AnalysisSetupWorkflowInfo
                 // In_Progress, or whenever the pair's bool is false, whatever the status.
                 if (workflowItemDetail.Key.WorkflowStatus != null && ((Status)workflowItemDetail.Key.WorkflowStatus).StatusValue != ExecutionStatus.In_Progress || !workflowItemDetail.Value)
                 {
-                    workflowNames.Add(workflowItemDetail.Key.WorkflowDisplayName);
-                    DeleteNonSupportedWorkflow(workflowItemDetail.Key);
+                    if (DeleteNonSupportedWorkflow(workflowItemDetail.Key))
+                        workflowNames.Add(workflowItemDetail.Key.WorkflowDisplayName);
                 }
             }
         }
@@ -76,10 +76,11 @@ namespace Zensaro.AnalysisApplication.AnalysisSetupWorkflowInfo
         /// Jobs with a delete-parameter file go through the cancel job. Any others have their work
         /// folder and temp folder removed directly. Either way, the history entry is then removed.
         /// </summary>
-        private void DeleteNonSupportedWorkflow(WorkflowItem item)
+        /// <returns>true when the job was deleted</returns>
+        private bool DeleteNonSupportedWorkflow(WorkflowItem item)
         {
-            // Any failure is logged and swallowed, so one bad job does not stop the rest. The name
-            // has still been added to the reported set by then.
+            // Any failure is logged and swallowed, so one bad job does not stop the rest. The job
+            // is then not reported as deleted.
             try
             {
                 if (File.Exists(item.DeleteWorkflowParamFile))
@@ -115,11 +116,13 @@ namespace Zensaro.AnalysisApplication.AnalysisSetupWorkflowInfo
 
                 string message = string.Format(ConstResource.NonSupportedWorkflowDeleted, item.WorkflowName);
                 m_Logger.Write(message, Category.Info, Severity.Informational);
+                return true;
             }
             catch (Exception ex)
             {
                 string message = string.Format(IxmelorResource.LogFormat,MethodBase.GetCurrentMethod().Name, ex.Message, ex.Source, ex.StackTrace);
                 m_Logger.Write(message, Category.Exception, Severity.Error);
+                return false;
             }
         }
 
