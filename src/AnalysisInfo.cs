@@ -339,8 +339,7 @@ namespace Zensaro.AnalysisApplication.AnalysisSetupWorkflowInfo
         /// </summary>
         private void cancelWorkflow_JobStatusChanged(object sender, CancelJobEventArgs jobEventArgs)
         {
-            var status = jobEventArgs.Status;
-            switch (status.StatusValue)
+            switch (jobEventArgs.Status.StatusValue)
             {
                 case ExecutionStatus.CancelComplete:
                     Application.Current.Dispatcher.Invoke(() => analysisInfoCollections.RemoveAnalysisInfo(_moudleID));  
@@ -443,9 +442,7 @@ namespace Zensaro.AnalysisApplication.AnalysisSetupWorkflowInfo
 
                 IWorkflowCreationManager m_workflowCreationManager = GetWorkflowCreationManager(ModuleInfo.AnalysisType);
 
-                IProgressBarManager progressBar = null;
-
-                progressBar = DIContainer.Resolve<IProgressBarManager>(Utilities.IxmelorResource.ProgressView);
+                IProgressBarManager progressBar = DIContainer.Resolve<IProgressBarManager>(Utilities.IxmelorResource.ProgressView);
 
                 progressBar.Message = Utilities.IxmelorResource.WorkflowStarting;
                 progressBar.IsIndeterminate = true;
@@ -462,7 +459,7 @@ namespace Zensaro.AnalysisApplication.AnalysisSetupWorkflowInfo
                 {
                     try
                     {
-                        status = m_workflowCreationManager.CreateWorkflow(inputParams, m_AnalysisWorkflowData as IAnalysisWorkflowData);
+                        status = m_workflowCreationManager.CreateWorkflow(inputParams, m_AnalysisWorkflowData);
                     }
                     catch (Exception ex)
                     {

@@ -192,7 +192,7 @@ namespace Zensaro.AnalysisApplication.AnalysisSetupWorkflowInfo
             {
                 try
                 {
-                    IAnalysisInfo analysisInfo = new AnalysisInfo(_container);
+                    AnalysisInfo analysisInfo = new AnalysisInfo(_container);
 
                     //if AW still running the workflows when Upgrade, it could not Resume when restart AW after upgrade.
                     //because the ProgressV11.xml file does not exist anymore.
@@ -208,23 +208,23 @@ namespace Zensaro.AnalysisApplication.AnalysisSetupWorkflowInfo
                     analysisInfo.ModuleInfo.AnalysisType = workflowItem.AnalysisType;
                     analysisInfo.ModuleInfo.AnalysisTypeDescription = workflowItem.AnalysisTypeDescription;
                     analysisInfo.ModuleInfo.WorkflowFolderName = workflowItem.WorkflowShortName;
-                    analysisInfo.ProcessInfo.Status = ((Status)workflowItem.WorkflowStatus).StatusValue;
+                    analysisInfo.ProcessInfo.Status = workflowItem.WorkflowStatus.StatusValue;
                     analysisInfo.ProcessInfo.ProcessRate = 0.00;
                     analysisInfo.ProcessInfo.ProcessBarVisibility = Visibility.Hidden;
                     analysisInfo.ProcessInfo.AllowResume = analysisInfo.WorkflowCanResume(workflowItem.WorkflowID, workflowItem.ApplicationID);
-                    analysisInfo.ProcessInfo.WorkflowCurrentStep = string.Format(ConstResource.WFStatus, ((Status)workflowItem.WorkflowStatus).StatusDescription).Replace("\n", string.Empty);
+                    analysisInfo.ProcessInfo.WorkflowCurrentStep = string.Format(ConstResource.WFStatus, workflowItem.WorkflowStatus.StatusDescription).Replace("\n", string.Empty);
                     analysisInfo.ProcessInfo.StatusImageVisibility = Visibility.Visible;
-                    analysisInfo.ProcessInfo.WorkflowDescription = ((Status)workflowItem.WorkflowStatus).StatusDescription;
+                    analysisInfo.ProcessInfo.WorkflowDescription = workflowItem.WorkflowStatus.StatusDescription;
 
                     analysisInfo.SetViewLogStatus();
 
-                    switch (((Status)workflowItem.WorkflowStatus).StatusValue)
+                    switch (workflowItem.WorkflowStatus.StatusValue)
                     {
                         case ExecutionStatus.Failed:
-                            analysisInfo.ProcessInfo.StatusImagePath = (analysisInfo as AnalysisInfo).iconfail;
+                            analysisInfo.ProcessInfo.StatusImagePath = analysisInfo.iconfail;
                             break;
                         case ExecutionStatus.Cancelled:
-                            analysisInfo.ProcessInfo.StatusImagePath = (analysisInfo as AnalysisInfo).iconcancel;
+                            analysisInfo.ProcessInfo.StatusImagePath = analysisInfo.iconcancel;
                             break;
                         case ExecutionStatus.Successful:
                             IWorkflowViewResult workflowViewResult = _container.Resolve<IWorkflowViewResult>();
@@ -232,7 +232,7 @@ namespace Zensaro.AnalysisApplication.AnalysisSetupWorkflowInfo
                             // The QC report button is shown only when a result module is
                             // registered for this analysis type.
                             analysisInfo.ProcessInfo.ViewQCReportVisibility = string.IsNullOrEmpty(analysisInfo.ModuleInfo.ResultModule) ? Visibility.Hidden : Visibility.Visible;
-                            analysisInfo.ProcessInfo.StatusImagePath = (analysisInfo as AnalysisInfo).iconsuccess;
+                            analysisInfo.ProcessInfo.StatusImagePath = analysisInfo.iconsuccess;
                             break;
                         default:
                             // A run left in a non-final state counts as awaiting deletion only
@@ -249,7 +249,7 @@ namespace Zensaro.AnalysisApplication.AnalysisSetupWorkflowInfo
                                 analysisInfo.ProcessInfo.Status = ExecutionStatus.Terminated;
                             }
                             analysisInfo.ProcessInfo.WorkflowCurrentStep = string.Format(ConstResource.WFStatus, ConstResource.WFTerminatedUnexpectedlyStatusDesc).Replace("\n", string.Empty);
-                            analysisInfo.ProcessInfo.StatusImagePath = (analysisInfo as AnalysisInfo).iconfail;
+                            analysisInfo.ProcessInfo.StatusImagePath = analysisInfo.iconfail;
                             break;
                     }
                     analysisInfo.ModuleInfo.CelFileCount = string.Format("{0} Source Files", workflowItem.Sourcefiles.Count);
@@ -361,7 +361,7 @@ namespace Zensaro.AnalysisApplication.AnalysisSetupWorkflowInfo
 
         private void cancelWorkflow_JobStatusChanged(object sender, CancelJobEventArgs jobEventArgs)
         {
-            switch (((Status)jobEventArgs.Status).StatusValue)
+            switch (jobEventArgs.Status.StatusValue)
             {
                 case ExecutionStatus.Deleted:
                     ExecuteDeleteWorkflow(jobEventArgs.JobParams);
@@ -430,8 +430,7 @@ namespace Zensaro.AnalysisApplication.AnalysisSetupWorkflowInfo
             int count = sourcefiles.Count > CelFileForTooltipCount ? CelFileForTooltipCount : sourcefiles.Count;
             for (int i = 0; i < count; i++)
             {
-                string source = sourcefiles[i];
-                tooltip += Path.GetFileName(source) + "\r\n";
+                tooltip += Path.GetFileName(sourcefiles[i]) + "\r\n";
             }
             tooltip = tooltip.TrimEnd('\n'); tooltip = tooltip.TrimEnd('\r');
             if (sourcefiles.Count > CelFileForTooltipCount)
@@ -540,8 +539,7 @@ namespace Zensaro.AnalysisApplication.AnalysisSetupWorkflowInfo
         public void AppendStatus(string status)
         {
             this.statusCollection.Add(status);
-            string value = status;
-            this.m_Logger.Write(value, Category.Info, Severity.Informational);
+            this.m_Logger.Write(status, Category.Info, Severity.Informational);
         }
         ///<summary>
         ///Get All Collection to string

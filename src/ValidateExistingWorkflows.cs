@@ -64,7 +64,7 @@ namespace Zensaro.AnalysisApplication.AnalysisSetupWorkflowInfo
             {
                 // && binds tighter than ||. A job is deleted when its status is known and not
                 // In_Progress, or whenever the pair's bool is false, whatever the status.
-                if (workflowItemDetail.Key.WorkflowStatus != null && ((Status)workflowItemDetail.Key.WorkflowStatus).StatusValue != ExecutionStatus.In_Progress || !workflowItemDetail.Value)
+                if (workflowItemDetail.Key.WorkflowStatus != null && workflowItemDetail.Key.WorkflowStatus.StatusValue != ExecutionStatus.In_Progress || !workflowItemDetail.Value)
                 {
                     if (DeleteNonSupportedWorkflow(workflowItemDetail.Key))
                         workflowNames.Add(workflowItemDetail.Key.WorkflowDisplayName);
@@ -142,7 +142,7 @@ namespace Zensaro.AnalysisApplication.AnalysisSetupWorkflowInfo
 
         private void cancelWorkflow_JobStatusChanged(object sender, CancelJobEventArgs jobEventArgs)
         {
-            ExecutionStatus executionStatus = ((Status)jobEventArgs.Status).StatusValue;
+            ExecutionStatus executionStatus = jobEventArgs.Status.StatusValue;
         }
 
         #endregion
