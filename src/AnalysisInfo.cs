@@ -51,7 +51,7 @@ namespace Zensaro.AnalysisApplication.AnalysisSetupWorkflowInfo
             analysisInfoCollections = container.Resolve<IAnalysisInfoCollections>();
 
             // The module ID is the key used to remove this entry from the dashboard collection.
-            _moudleID = Guid.NewGuid();
+            _moduleID = Guid.NewGuid();
             ModuleInfo = new AnalysisModuleInfo() { InputFiles = new List<InputFileInfomation>()};
 
             ProcessInfo = new AnalysisDetails()
@@ -155,11 +155,11 @@ namespace Zensaro.AnalysisApplication.AnalysisSetupWorkflowInfo
 
         private void RestartCommandFunction(object sender)
         {
-            workflowtr = new Thread(RestartWorkflow)
+            workflowThread = new Thread(RestartWorkflow)
                              {
                                  IsBackground = true
                              };
-            workflowtr.Start();
+            workflowThread.Start();
             InitialWorkflow();
             var logMessage = string.Format(ConstResource.LogRestartWorkflow, System.Reflection.MethodBase.GetCurrentMethod().Name, ModuleInfo.WorkflowID);
             m_Logger.Write(logMessage, Category.Information, Severity.Debug);
@@ -174,8 +174,8 @@ namespace Zensaro.AnalysisApplication.AnalysisSetupWorkflowInfo
             }
             catch (Exception ex)
             {
-                string logMessage1 = string.Format(Utilities.IxmelorResource.LogFormat, System.Reflection.MethodBase.GetCurrentMethod().Name, ex.Message, ex.Source, ex.StackTrace);
-                m_Logger.Write(logMessage1, Category.Exception, Severity.Error);
+                string logMessage = string.Format(Utilities.IxmelorResource.LogFormat, System.Reflection.MethodBase.GetCurrentMethod().Name, ex.Message, ex.Source, ex.StackTrace);
+                m_Logger.Write(logMessage, Category.Exception, Severity.Error);
                 Application.Current.Dispatcher.Invoke(new InvokeDelegate(ExecuteCallBack), string.Format(ConstResource.RestartWorkflow, ex.Message));
             }
         }
@@ -202,11 +202,11 @@ namespace Zensaro.AnalysisApplication.AnalysisSetupWorkflowInfo
 
             // The service call runs off the UI thread. IsBackground keeps this thread from holding
             // the process open at exit.
-            workflowtr = new Thread(ResumeWorkflow)
+            workflowThread = new Thread(ResumeWorkflow)
             {
                 IsBackground = true
             };
-            workflowtr.Start();
+            workflowThread.Start();
             InitialWorkflow();
             var logMessage = string.Format(ConstResource.LogResumeWorkflow, System.Reflection.MethodBase.GetCurrentMethod().Name, ModuleInfo.WorkflowID);
             m_Logger.Write(logMessage, Category.Information, Severity.Debug);
@@ -224,8 +224,8 @@ namespace Zensaro.AnalysisApplication.AnalysisSetupWorkflowInfo
             }
             catch (Exception ex)
             {
-                string logMessage1 = string.Format(Utilities.IxmelorResource.LogFormat, System.Reflection.MethodBase.GetCurrentMethod().Name, ex.Message, ex.Source, ex.StackTrace);
-                m_Logger.Write(logMessage1, Category.Exception, Severity.Error);
+                string logMessage = string.Format(Utilities.IxmelorResource.LogFormat, System.Reflection.MethodBase.GetCurrentMethod().Name, ex.Message, ex.Source, ex.StackTrace);
+                m_Logger.Write(logMessage, Category.Exception, Severity.Error);
                 Application.Current.Dispatcher.Invoke(new InvokeDelegate(ExecuteCallBack), string.Format(ConstResource.ResumeWorkflow, ex.Message));
             }
         }
@@ -269,11 +269,11 @@ namespace Zensaro.AnalysisApplication.AnalysisSetupWorkflowInfo
             ((DelegateCommand<object>)_PauseCommand).RaiseCanExecuteChanged();
             ((DelegateCommand<object>)_ResumeCommand).RaiseCanExecuteChanged();
             ((DelegateCommand<object>)_RemoveWorkflowCommand).RaiseCanExecuteChanged();
-            workflowtr = new Thread(DeleteWorkflow)
+            workflowThread = new Thread(DeleteWorkflow)
                 {
                     IsBackground = true
                 };
-            workflowtr.Start();
+            workflowThread.Start();
         }
 
         /// <summary>
@@ -302,7 +302,7 @@ namespace Zensaro.AnalysisApplication.AnalysisSetupWorkflowInfo
                         });
                 }
                 else {
-                    Application.Current.Dispatcher.Invoke(() => analysisInfoCollections.RemoveAnalysisInfo(_moudleID));  
+                    Application.Current.Dispatcher.Invoke(() => analysisInfoCollections.RemoveAnalysisInfo(_moduleID));  
                 }
                 string logMessage = string.Format(ConstResource.LogWorkflowCanceledByUser, ModuleInfo.WorkflowScriptSource);
                 m_Logger.Write(logMessage, Category.Information, Severity.Debug);
@@ -342,7 +342,7 @@ namespace Zensaro.AnalysisApplication.AnalysisSetupWorkflowInfo
             switch (jobEventArgs.Status.StatusValue)
             {
                 case ExecutionStatus.CancelComplete:
-                    Application.Current.Dispatcher.Invoke(() => analysisInfoCollections.RemoveAnalysisInfo(_moudleID));  
+                    Application.Current.Dispatcher.Invoke(() => analysisInfoCollections.RemoveAnalysisInfo(_moduleID));  
                     break;
                     
             }
@@ -361,7 +361,7 @@ namespace Zensaro.AnalysisApplication.AnalysisSetupWorkflowInfo
 
         #endregion
 
-        #region IWorkflowType Members
+        #region IAnalysisInfo Members
 
         public event PropertyChangedEventHandler PropertyChanged = delegate { };
 
@@ -381,11 +381,11 @@ namespace Zensaro.AnalysisApplication.AnalysisSetupWorkflowInfo
         {
             get
             {
-                return _moudleID;
+                return _moduleID;
             }
             private set
             {
-                _moudleID = value;
+                _moduleID = value;
             }
         }
 
@@ -440,7 +440,7 @@ namespace Zensaro.AnalysisApplication.AnalysisSetupWorkflowInfo
 
                 Zensaro.Common.Data.Configurations.ConfigurationAccess.GetConfigurationInstance(awsinfo.SystemConfigurationFullName, false);
 
-                IWorkflowCreationManager m_workflowCreationManager = GetWorkflowCreationManager(ModuleInfo.AnalysisType);
+                IWorkflowCreationManager workflowCreationManager = GetWorkflowCreationManager(ModuleInfo.AnalysisType);
 
                 IProgressBarManager progressBar = DIContainer.Resolve<IProgressBarManager>(Utilities.IxmelorResource.ProgressView);
 
@@ -459,7 +459,7 @@ namespace Zensaro.AnalysisApplication.AnalysisSetupWorkflowInfo
                 {
                     try
                     {
-                        status = m_workflowCreationManager.CreateWorkflow(inputParams, m_AnalysisWorkflowData);
+                        status = workflowCreationManager.CreateWorkflow(inputParams, m_AnalysisWorkflowData);
                     }
                     catch (Exception ex)
                     {
@@ -486,20 +486,20 @@ namespace Zensaro.AnalysisApplication.AnalysisSetupWorkflowInfo
                 if (!status)
                 {
                     var warningBox = container.Resolve<IMessageBoxService>().New();
-                    warningBox.ShowError(m_workflowCreationManager.ErrMsg);
+                    warningBox.ShowError(workflowCreationManager.ErrMsg);
                     return status;
                 }
 
                 // Each warning needs a Yes to continue. The first No rolls the created workflow
                 // back and makes the submit return false.
-                if (m_workflowCreationManager.WarningMsg.Count > 0)
+                if (workflowCreationManager.WarningMsg.Count > 0)
                 {
-                    foreach (string msg in m_workflowCreationManager.WarningMsg)
+                    foreach (string msg in workflowCreationManager.WarningMsg)
                     {
                         var warningBox = container.Resolve<IMessageBoxService>().New();
                         warningBox.ShowYesNo(msg, CustomDialogIcons.Question);
                         if(warningBox.DialogState != DialogState.Yes) {
-                            m_workflowCreationManager.UserRollbackWorkflow();
+                            workflowCreationManager.UserRollbackWorkflow();
                             return false;
                         }
                     }	 
@@ -586,11 +586,11 @@ namespace Zensaro.AnalysisApplication.AnalysisSetupWorkflowInfo
         {
             // The worker is started before the UI reset. Both run, and only the service call is
             // off the UI thread.
-            workflowtr = new Thread(StartWorkflow)
+            workflowThread = new Thread(StartWorkflow)
                              {
                                  IsBackground = true
                              };
-            workflowtr.Start();
+            workflowThread.Start();
             InitialWorkflow();
         }
 
@@ -620,8 +620,8 @@ namespace Zensaro.AnalysisApplication.AnalysisSetupWorkflowInfo
             }
             catch (Exception ex)
             {
-                string logMessage1 = string.Format(Utilities.IxmelorResource.LogFormat, System.Reflection.MethodBase.GetCurrentMethod().Name, ex.Message, ex.Source, ex.StackTrace);
-                m_Logger.Write(logMessage1, Category.Exception, Severity.Error);
+                string logMessage = string.Format(Utilities.IxmelorResource.LogFormat, System.Reflection.MethodBase.GetCurrentMethod().Name, ex.Message, ex.Source, ex.StackTrace);
+                m_Logger.Write(logMessage, Category.Exception, Severity.Error);
                 Application.Current.Dispatcher.Invoke(new InvokeDelegate(ExecuteCallBack),string.Format( ConstResource.StartWorkflow, ex.Message));
             }
         }
@@ -643,9 +643,9 @@ namespace Zensaro.AnalysisApplication.AnalysisSetupWorkflowInfo
                 SubscribeService();
                 m_workflowFacade.AbortWorkflow(ModuleInfo.WorkflowID, ModuleInfo.ApplicationID);
 
-                // workflowtr is the last thread started by this instance. If no thread was ever
+                // workflowThread is the last thread started by this instance. If no thread was ever
                 // started it is null, and the exception path shows the abort-failure warning.
-                workflowtr.Abort();
+                workflowThread.Abort();
                 
                 var logMessage = string.Format(ConstResource.LogJobCanceledByUser, System.Reflection.MethodBase.GetCurrentMethod().Name, ModuleInfo.WorkflowID);
                 m_Logger.Write(logMessage, Category.Information, Severity.Debug);
@@ -691,7 +691,7 @@ namespace Zensaro.AnalysisApplication.AnalysisSetupWorkflowInfo
         }
      
 
-        #endregion IWorkflowServiceEvents
+        #endregion
 
         #region IWorkflowServiceEvents Members
 
@@ -868,15 +868,15 @@ namespace Zensaro.AnalysisApplication.AnalysisSetupWorkflowInfo
                         analysisWorkflowDb.UpdateWorkflowDate(new WorkflowItem() { SubmitDate = submitDate });
 
                         WorkflowItem wfItem = analysisWorkflowDb.GetWorkflowBySubmitDate(submitDate);
-                        string deleteWorkflowParamFile = string.Empty;
+                        string workflowPath = string.Empty;
                         if (wfItem != null) {
-                            deleteWorkflowParamFile = wfItem.WorkflowPath;
+                            workflowPath = wfItem.WorkflowPath;
                             // The workflow status is written to the per-workflow database only
                             // when the history row exists and its workflow path exists on disk.
-                            if (File.Exists(deleteWorkflowParamFile)) {
+                            if (File.Exists(workflowPath)) {
                                 IWorkflowDataAccess wfDataAccess = DIContainer.Resolve<IWorkflowDataAccess>(Utilities.IxmelorResource.SQLiteDBKey);
                                 var nvCollection = new System.Collections.Specialized.NameValueCollection();
-                                nvCollection.Add(DBWorkflowResource.DBNVColumnName, deleteWorkflowParamFile);
+                                nvCollection.Add(DBWorkflowResource.DBNVColumnName, workflowPath);
                                 wfDataAccess.Initialize(nvCollection);
                                 wfDataAccess.UpdateWorkflowStatus(workflowID, appID, new WorkflowStatus { StatusValue = status, StatusDescription = message });
                             }
@@ -909,7 +909,7 @@ namespace Zensaro.AnalysisApplication.AnalysisSetupWorkflowInfo
                     // The service reports that the cancel has finished, so the entry is removed
                     // from the dashboard collection on the UI thread.
                     case ExecutionStatus.CancelComplete:
-                        Application.Current.Dispatcher.Invoke(() => analysisInfoCollections.RemoveAnalysisInfo(_moudleID)); 
+                        Application.Current.Dispatcher.Invoke(() => analysisInfoCollections.RemoveAnalysisInfo(_moduleID)); 
                         break;
                    
                 }
@@ -956,13 +956,13 @@ namespace Zensaro.AnalysisApplication.AnalysisSetupWorkflowInfo
             {
                 var wfDataAccess = GetAnalysisWorkflowDb();
                 WorkflowItem wfItem = wfDataAccess.GetWorkflowBySubmitDate(ModuleInfo.SubmitDate);
-                string deleteWorkflowParamFile = string.Empty;
+                string workflowPath = string.Empty;
                 if (wfItem != null) {
-                    deleteWorkflowParamFile = wfItem.WorkflowPath;
-                    if (File.Exists(deleteWorkflowParamFile)) {
+                    workflowPath = wfItem.WorkflowPath;
+                    if (File.Exists(workflowPath)) {
                         IWorkflowDataAccess workflowDataAccess = DIContainer.Resolve<IWorkflowDataAccess>(Utilities.IxmelorResource.SQLiteDBKey);
                         var nvCollection = new System.Collections.Specialized.NameValueCollection();
-                        nvCollection.Add(DBWorkflowResource.DBNVColumnName, deleteWorkflowParamFile);
+                        nvCollection.Add(DBWorkflowResource.DBNVColumnName, workflowPath);
                         workflowDataAccess.Initialize(nvCollection);
                         return workflowDataAccess.CanResumeWorkflow(workflowID, appID);
                     }
@@ -1017,7 +1017,7 @@ namespace Zensaro.AnalysisApplication.AnalysisSetupWorkflowInfo
                 // A running job moves the bar to the previous job's StepsSummary plus this job's
                 // Rate. If no job has the previous order number, the bar is left unchanged.
                 // StatusProgressMessage assumes JobProgress is not null; GetMaxRate is the only
-                // shown place that checks for null.
+                // place that checks for null.
                 case ExecutionStatus.Running:
                     if (ProcessInfo.JobProgress.Keys.Contains(jobID))
                     {
@@ -1214,8 +1214,8 @@ namespace Zensaro.AnalysisApplication.AnalysisSetupWorkflowInfo
          private ILogger m_Logger;
          private bool IsDeleting;
          private ExecutionStatus m_statusBeforeDelete;
-         private Guid _moudleID;
-         private Thread workflowtr;
+         private Guid _moduleID;
+         private Thread workflowThread;
          private bool m_firstJobComplete = true;
         #endregion
     }

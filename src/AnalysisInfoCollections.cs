@@ -98,20 +98,20 @@ namespace Zensaro.AnalysisApplication.AnalysisSetupWorkflowInfo
         {
             try
             {
-                IIxmelorTransmiss _transmiss = _container.Resolve<IIxmelorTransmiss>();
+                IIxmelorTransmiss transmiss = _container.Resolve<IIxmelorTransmiss>();
                 IWorkflowHistoryDataAccess workflowHistoryDataAcess = new WorkflowHistoryDataAccess();
 
                 NameValueCollection nameValueCollection = new NameValueCollection();
-                string dbPath = UtilitiesHelper.GetConfigWorkflowDBPath(_transmiss.AWConfigurationFullName);
+                string dbPath = UtilitiesHelper.GetConfigWorkflowDBPath(transmiss.AWConfigurationFullName);
                 nameValueCollection.Add(DBWorkflowResource.DBNVColumnName, dbPath);
                 workflowHistoryDataAcess.Initialize(nameValueCollection);
 
-                var daysRetainValue = UtilitiesHelper.GetAnalysisAppConfigrationByKey(_transmiss.AWConfigurationFullName, IxmelorResource.ConfigWorkflowRetentionDaysKey);
+                var daysRetainValue = UtilitiesHelper.GetAnalysisAppConfigrationByKey(transmiss.AWConfigurationFullName, IxmelorResource.ConfigWorkflowRetentionDaysKey);
                 // If the configured value is missing or not a number, TryParse sets the retention
                 // days to 0.
                 int.TryParse(daysRetainValue, out _daysRetain);
 
-                var AWSchemaVersion = UtilitiesHelper.GetAnalysisAppConfigrationByKey(_transmiss.AWConfigurationFullName, IxmelorResource.AWConfigSchemaVersion);
+                var AWSchemaVersion = UtilitiesHelper.GetAnalysisAppConfigrationByKey(transmiss.AWConfigurationFullName, IxmelorResource.AWConfigSchemaVersion);
 
                 //Insert workflow to Dashboard
                 InsertWorkflowToDashboard(workflowHistoryDataAcess, _daysRetain, AWSchemaVersion);
@@ -127,8 +127,8 @@ namespace Zensaro.AnalysisApplication.AnalysisSetupWorkflowInfo
                 // The runs this failed load inserted are taken off, so the next try does not
                 // list them twice.
                 _observableAnalysisInfo.Clear();
-                IMessageBoxService _messageBoxService = _container.Resolve<IMessageBoxService>().New();
-                _messageBoxService.ShowWarning(string.Format(ConstResource.LoadHistoryFailed, ex.Message));
+                IMessageBoxService messageBoxService = _container.Resolve<IMessageBoxService>().New();
+                messageBoxService.ShowWarning(string.Format(ConstResource.LoadHistoryFailed, ex.Message));
 
                 return false;
             }
@@ -144,8 +144,8 @@ namespace Zensaro.AnalysisApplication.AnalysisSetupWorkflowInfo
         {
             // Get configurations file path, set in the utilities helper.
             string dbPath = UtilitiesHelper.GetConfigWorkflowDBPath(transmission.AWConfigurationFullName);
-            ValidateExistingWorkflows _validateExistingWorkflows = new ValidateExistingWorkflows(transmission.SystemConfigurationFullName, dbPath, m_Logger);
-            _validateExistingWorkflows.CleanAWEnvironment(transmission.AWConfigurationFullName, ref errorMessageList);
+            ValidateExistingWorkflows validateExistingWorkflows = new ValidateExistingWorkflows(transmission.SystemConfigurationFullName, dbPath, m_Logger);
+            validateExistingWorkflows.CleanAWEnvironment(transmission.AWConfigurationFullName, ref errorMessageList);
         }
 
         /// <summary>
@@ -620,13 +620,13 @@ namespace Zensaro.AnalysisApplication.AnalysisSetupWorkflowInfo
                 {
                     JobProgress item = jobProgress.Values.ElementAt(i);
                     //Steps of job
-                    float jmjSteps = (item.NumSteps + item.StepsPerSourceFile * list.Count) * item.Rate;
-                    item.CurrentJobSteps = jmjSteps;
+                    float jobSteps = (item.NumSteps + item.StepsPerSourceFile * list.Count) * item.Rate;
+                    item.CurrentJobSteps = jobSteps;
 
-                    totalRate += jmjSteps;
+                    totalRate += jobSteps;
 
                     //should add the condition of the previous job steps.
-                    item.StepsSummary = jmjSteps + (i > 0 ? jobProgress.Values.ElementAt(i - 1).StepsSummary : 0);
+                    item.StepsSummary = jobSteps + (i > 0 ? jobProgress.Values.ElementAt(i - 1).StepsSummary : 0);
                 }
 
                 // The loop above sums every job's steps times its rate; the last job's Rate is

@@ -97,14 +97,14 @@ namespace Zensaro.AnalysisApplication.AnalysisSetupWorkflowInfo
                 }
                 else
                 {
-                    string globalPath = UtilitiesHelper.GetgLocalWorkFolder(callerSystemConfig);
-                    globalPath = Path.Combine(globalPath, item.WorkflowShortName);
-                    if (Directory.Exists(globalPath))
-                        Directory.Delete(globalPath, true);
-                    string workingPath = UtilitiesHelper.GetConfigTempPath(callerSystemConfig);
-                    workingPath = Path.Combine(workingPath, item.WorkflowShortName);
-                    if (Directory.Exists(workingPath))
-                        Directory.Delete(workingPath, true);
+                    string localWorkFolderPath = UtilitiesHelper.GetgLocalWorkFolder(callerSystemConfig);
+                    localWorkFolderPath = Path.Combine(localWorkFolderPath, item.WorkflowShortName);
+                    if (Directory.Exists(localWorkFolderPath))
+                        Directory.Delete(localWorkFolderPath, true);
+                    string localTempPath = UtilitiesHelper.GetConfigTempPath(callerSystemConfig);
+                    localTempPath = Path.Combine(localTempPath, item.WorkflowShortName);
+                    if (Directory.Exists(localTempPath))
+                        Directory.Delete(localTempPath, true);
                 }
 
 
